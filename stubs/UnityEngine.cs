@@ -151,9 +151,10 @@ namespace UnityEngine
             {
                 Vector3 toCenter = collider.transform.position - origin;
                 float along = Vector3.Dot(toCenter, unit);
-                float halfChordSquared = collider.radius * collider.radius - Vector3.Dot(toCenter, toCenter) + along * along;
+                float outside = Vector3.Dot(toCenter, toCenter) - collider.radius * collider.radius;
+                float halfChordSquared = along * along - outside;
                 float distance = along - (float)Math.Sqrt(halfChordSquared);
-                if (Vector3.Dot(toCenter, toCenter) > collider.radius * collider.radius && distance >= 0 && distance <= maxDistance)
+                if (outside > 0 && halfChordSquared >= 0 && distance >= 0 && distance <= maxDistance)
                 {
                     maxDistance = distance;
                     hitInfo.transform = collider.transform;
