@@ -112,8 +112,8 @@ public class Figure : MonoBehaviour
             gameManager.FigureMovedEvent(playerNumber,figureNumber, currentFieldTransform);
 
             // destroy all NextFieldLineRenderers
-            GameObject[] opponentLineRenderers = GameObject.FindGameObjectsWithTag("NextFieldLineRenderer");
-            foreach (GameObject go in opponentLineRenderers)
+            GameObject[] lineRendererGameObjects = GameObject.FindGameObjectsWithTag("NextFieldLineRenderer");
+            foreach (GameObject go in lineRendererGameObjects)
             {
                 Destroy(go);
             }
