@@ -42,9 +42,9 @@ public class Figure : MonoBehaviour
         // stay still in that scene.
         if (SceneManager.GetActiveScene().name != "Menu")
         {
-            gameManager = GameObject.Find("GameManager").gameObject.GetComponent<GameManager>();
-            diceScript = GameObject.Find("Dice").gameObject.GetComponent<Dice>();
-            soundManager = GameObject.Find("SoundManager").gameObject.GetComponent<SoundManager>();
+            gameManager = GameObject.Find("GameManager").GetComponent<GameManager>();
+            diceScript = GameObject.Find("Dice").GetComponent<Dice>();
+            soundManager = GameObject.Find("SoundManager").GetComponent<SoundManager>();
         }
     }
     private void FixedUpdate()

@@ -22,7 +22,6 @@ namespace UnityEngine
         public Transform transform { get; }
         public string tag { get; set; }
         public bool activeSelf { get; private set; } = true;
-        public GameObject gameObject => this;
 
         public GameObject(string name)
         {
